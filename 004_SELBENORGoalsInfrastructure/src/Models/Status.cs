@@ -1,0 +1,11 @@
+namespace SELBENOR.Goals.Infrastructure.Models
+{
+    public enum Status
+    {
+        Created,
+        Modified,
+        InProgress,
+        Complete,
+        Cancelled
+    }
+}

@@ -1,0 +1,8 @@
+namespace SELBENOR.Goals.Infrastructure.Models
+{
+    public enum ViewState
+    {
+        Expanded,
+        Collapsed
+    }
+}

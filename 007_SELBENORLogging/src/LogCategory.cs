@@ -1,0 +1,10 @@
+namespace SELBENOR.Logging
+{
+    public enum LogCategory
+    {
+        DataAccess,
+        UIInteraction,
+        Exception,
+        ExecutionFlow
+    }
+}

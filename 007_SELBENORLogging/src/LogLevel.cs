@@ -1,0 +1,11 @@
+namespace SELBENOR.Logging
+{
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error,
+        Fatal
+    }
+}

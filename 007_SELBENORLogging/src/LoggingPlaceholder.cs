@@ -1,0 +1,6 @@
+namespace SELBENOR.Logging
+{
+    public class LoggingPlaceholder
+    {
+    }
+}
