@@ -1,4 +1,4 @@
-using SELBENOR.Goals.Infrastructure.Constants;
+using static SELBENOR.Goals.Infrastructure.Constants;
 using SELBENOR.Goals.Infrastructure.Models;
 using System;
 using System.Collections.Generic;
@@ -132,8 +132,8 @@ namespace SELBENOR.Goals.DataAccess
                     GoalModel newGoal = new GoalModel()
                     {
                         CreationTime = DateTime.Now,
-                        Status = Status.Pending,
-                        ViewState = ViewState.Collapse
+                        Status = Status.Created,
+                        ViewState = ViewState.Collapsed
                     };
 
                     result = Add(newGoal, out goalID);

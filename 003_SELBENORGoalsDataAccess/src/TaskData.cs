@@ -1,4 +1,4 @@
-using SELBENOR.Goals.Infrastructure.Constants;
+using static SELBENOR.Goals.Infrastructure.Constants;
 using SELBENOR.Goals.Infrastructure.Models;
 using System;
 using System.Collections.Generic;
@@ -185,7 +185,7 @@ namespace SELBENOR.Goals.DataAccess
             {
                 GoalID = goalID,
                 CreationTime = DateTime.Now,
-                Status = Status.Pending
+                Status = Status.Created
             };
 
             result = Add(newTask, out taskID);

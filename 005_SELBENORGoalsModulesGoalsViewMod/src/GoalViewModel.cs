@@ -11,7 +11,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 	using Common.Logging;
 
-	using SELBENOR.Goals.Infrastructure.Constants;
+	using static SELBENOR.Goals.Infrastructure.Constants;
 	using SELBENOR.Goals.Infrastructure.Events;
 	using SELBENOR.Goals.Infrastructure.Interfaces;
 	using SELBENOR.Goals.Infrastructure.Models;
@@ -48,7 +48,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			_taskService      = taskService;
 
 			this.Goal               = goal;
-			this.IsGoalComplete     = goal.Status == Status.Inactive ? true :false;
+			this.IsGoalComplete     = goal.Status == Status.Complete ? true :false;
 
 			// Subscribe to events
 			eventAggregator.GetEvent<InsertTaskEvent>().Subscribe(this.OnInsertTaskEvent);
@@ -105,7 +105,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 				GoalID        = goalID,
 				Position      = 1u,
 				CreationTime  = DateTime.Now,
-				Status        = Status.Active
+				Status        = Status.Created
 			};
 
 			uint  taskID;
@@ -255,7 +255,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 					}
 				}
 
-				if (this.Tasks.All(t => t.Task.Status == Status.Inactive))
+				if (this.Tasks.All(t => t.Task.Status == Status.Complete))
 				{
 					this.IsGoalComplete = true;
 				}
@@ -274,9 +274,9 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			{
 				this._isGoalEvent = false;
 
-				if (arg.Task.Status == Status.Inactive)
+				if (arg.Task.Status == Status.Complete)
 				{
-					if (this.Tasks.All(t => t.Task.Status == Status.Inactive))
+					if (this.Tasks.All(t => t.Task.Status == Status.Complete))
 					{
 						this.IsGoalComplete = true;
 					}
@@ -317,10 +317,10 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 		public bool IsGoalComplete
 		{
-			get { return this.Goal.Status == Status.Inactive ? true : false; }
+			get { return this.Goal.Status == Status.Complete ? true : false; }
 			set
 			{
-				this.Goal.Status = value ? Status.Inactive : Status.Active;
+				this.Goal.Status = value ? Status.Complete : Status.Created;
 				this.OnPropertyChanged(() => this.IsGoalComplete);
 
 				// Only publish GoalMarked event when not caused by a TaskMarked event.
@@ -358,7 +358,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 				this._isTaskListExpanded  = value;
 				this.OnPropertyChanged(() => this.IsTaskListExpanded);
 
-				this.Goal.ViewState = value ? ViewState.Full : ViewState.Medium;
+				this.Goal.ViewState = value ? ViewState.Expanded : ViewState.Collapsed;
 
 				_goalService.Update(this.Goal);
 			}
@@ -514,7 +514,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 				if (value)
 				{
-					this.LoadTasksWithFrequency(TaskFrequency.NoSchedule);
+					this.LoadTasksWithFrequency(TaskFrequency.None);
 
 					this._requireLoadTasks  = false;
 

@@ -12,7 +12,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 	using Common.Logging;
 
-	using SELBENOR.Goals.Infrastructure.Constants;
+	using static SELBENOR.Goals.Infrastructure.Constants;
 	using SELBENOR.Goals.Infrastructure.Events;
 	using SELBENOR.Goals.Infrastructure.Interfaces;
 	using SELBENOR.Goals.Infrastructure.Models;
@@ -75,7 +75,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 				GoalID        = goalID,
 				Position      = 1u,
 				CreationTime  = System.DateTime.Now,
-				Status        = Status.Active
+				Status        = Status.Created
 			};
 
 			if (_taskService.Create(task, out taskID))
@@ -94,7 +94,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			{
 				Position      = 1u,
 				CreationTime  = System.DateTime.Now,
-				Status        = Status.Active
+				Status        = Status.Created
 			};
 
 			uint goalID;
@@ -139,7 +139,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 					GoalViewModel  goalVM  = new GoalViewModel(_eventAggregator, _logger, _goalService, _taskService, goal);
 					this.Goals.Add(goalVM);
 
-					goalVM.IsTaskListExpanded = goal.ViewState == ViewState.Full ? true : false;
+					goalVM.IsTaskListExpanded = goal.ViewState == ViewState.Expanded ? true : false;
 				}
 			}
 		}

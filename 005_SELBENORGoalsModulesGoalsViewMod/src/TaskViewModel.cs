@@ -10,7 +10,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 	using Common.Logging;
 
-	using SELBENOR.Goals.Infrastructure.Constants;
+	using static SELBENOR.Goals.Infrastructure.Constants;
 	using SELBENOR.Goals.Infrastructure.Events;
 	using SELBENOR.Goals.Infrastructure.Interfaces;
 	using SELBENOR.Goals.Infrastructure.Models;
@@ -136,11 +136,11 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			{
 				if (value == null)
 				{
-					this.Task.Status    = Status.Inactive;
+					this.Task.Status    = Status.Complete;
 				}
 				else
 				{
-					this.Task.Status    = (bool)value ? Status.Done : Status.Active;
+					this.Task.Status    = (bool)value ? Status.Complete : Status.Created;
 				}
 
 				this._taskComplete  = value;
@@ -220,12 +220,12 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 		private void SetTaskComplete(Status status)
 		{
-			if (status == Status.Active)
+			if (status == Status.Created)
 			{
 				this.TaskComplete    = false;
 				return;
 			}
-			if (status == Status.Done)
+			if (status == Status.Complete)
 			{
 				this.TaskComplete    = true;
 				return;
@@ -243,7 +243,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			{
 				this._isTaskEvent  = false;
 
-				if (arg.Goal.Status == Status.Inactive)
+				if (arg.Goal.Status == Status.Complete)
 				{
 					this.TaskComplete    = null;
 				}

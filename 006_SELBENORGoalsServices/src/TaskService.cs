@@ -1,7 +1,7 @@
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.PubSubEvents;
 using SELBENOR.Goals.DataAccess;
-using SELBENOR.Goals.Infrastructure.Constants;
+using static SELBENOR.Goals.Infrastructure.Constants;
 using SELBENOR.Goals.Infrastructure.Interfaces;
 using SELBENOR.Goals.Infrastructure.Models;
 using System;
@@ -157,7 +157,7 @@ namespace SELBENOR.Goals.Services
             }
             else
             {
-                t.Frequency = TaskFrequency.Once;
+                t.Frequency = TaskFrequency.None;
             }
 
             return t;

@@ -3,7 +3,7 @@
  * marked through the event aggregator. Both subscribed handlers pick a random line from the
  * matching static list and set CongratsText. They then raise IsShowCongrats and start a single
  * DispatcherTimer, created on first use, whose first tick hides the message and stops itself.
- * Events with any status other than Marked are ignored, so unmarking shows nothing.
+ * Events with any status other than Complete are ignored, so unmarking shows nothing.
  */
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Mvvm;
@@ -134,7 +134,7 @@ namespace SELBENOR.Goals.ViewModels
         #region Subscribed Events
         private void OnTaskMarkedEvent(TaskEventArg arg)
         {
-            if (arg.Task.Status == Status.Marked)
+            if (arg.Task.Status == Status.Complete)
             {
                 lock (_lock)
                 {
@@ -154,7 +154,7 @@ namespace SELBENOR.Goals.ViewModels
 
         private void OnGoalMarkedEvent(GoalEventArg arg)
         {
-            if (arg.Goal.Status == Status.Marked)
+            if (arg.Goal.Status == Status.Complete)
             {
                 lock (_lock)
                 {

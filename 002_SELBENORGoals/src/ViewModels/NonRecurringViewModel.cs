@@ -9,7 +9,7 @@ using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.PubSubEvents;
 using Microsoft.Practices.Prism.Regions;
-using SELBENOR.Goals.Infrastructure.Constants;
+using static SELBENOR.Goals.Infrastructure.Constants;
 using SELBENOR.Goals.Infrastructure.Events;
 using SELBENOR.Goals.Infrastructure.Interfaces;
 using SELBENOR.Goals.Infrastructure.Models;

@@ -7,7 +7,7 @@
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.PubSubEvents;
-using SELBENOR.Goals.Infrastructure.Constants;
+using static SELBENOR.Goals.Infrastructure.Constants;
 using SELBENOR.Goals.Infrastructure.Interfaces;
 using SELBENOR.Goals.Infrastructure.Models;
 using SELBENOR.Goals.Modules.Goals.ViewModels;

@@ -6,7 +6,7 @@
  */
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
-using SELBENOR.Goals.Infrastructure.Constants;
+using static SELBENOR.Goals.Infrastructure.Constants;
 using SELBENOR.Goals.Infrastructure.Interfaces;
 using SELBENOR.Goals.Modules.Goals.ViewModels;
 using Microsoft.Practices.Prism.Logging;
