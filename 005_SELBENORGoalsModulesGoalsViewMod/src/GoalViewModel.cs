@@ -225,6 +225,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 					// Insert the task at position
 					this.Tasks.Insert((int)arg.Task.Position - 1, new TaskViewModel(_eventAggregator, _logger, _taskService, arg.Task));
+					_eventAggregator.GetEvent<InsertTaskCompleteEvent>().Publish(arg);
 				}
 			}
 		}

@@ -53,6 +53,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			eventAggregator.GetEvent<TaskMarkedEvent>().Subscribe(OnTaskMarkedEvent);
 
 			eventAggregator.GetEvent<TaskNameEvent>().Subscribe(OnTaskNameEvent);
+			eventAggregator.GetEvent<InsertTaskCompleteEvent>().Subscribe(OnInsertTaskCompleteEvent);
 		}
 
 		#endregion

@@ -143,13 +143,13 @@ namespace SELBENOR.Goals.Services
             {
                 t.Frequency = TaskFrequency.Daily;
             }
-            else if (IsTaskFrequency(task, TaskFrequency.Weekly))
-            {
-                t.Frequency = TaskFrequency.Weekly;
-            }
             else if (IsTaskFrequency(task, TaskFrequency.Monthly))
             {
                 t.Frequency = TaskFrequency.Monthly;
+            }
+            else if (IsTaskFrequency(task, TaskFrequency.Weekly))
+            {
+                t.Frequency = TaskFrequency.Weekly;
             }
             else if (IsTaskFrequency(task, TaskFrequency.Yearly))
             {

@@ -132,6 +132,7 @@ namespace SELBENOR.Goals.Tests
             {
                 Tuple.Create("Run every morning", TaskFrequency.Daily),
                 Tuple.Create("Call mum every Monday", TaskFrequency.Weekly),
+                Tuple.Create("Pay rent every month", TaskFrequency.Monthly),
                 Tuple.Create("Check the car once a year", TaskFrequency.Yearly),
                 Tuple.Create("Read a book", TaskFrequency.None)
             };
