@@ -1,7 +1,6 @@
 /*
  * Starts the program: the logger, the catalog of the program's, the goals module's and the
- * services' assemblies, and the shell, whose regions it then fills. The footer is navigated last,
- * so that goals that load complete do not congratulate at start.
+ * services' assemblies, and the shell, whose regions it then fills, the footer last.
  */
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.MefExtensions;

@@ -48,7 +48,9 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			_taskService      = taskService;
 
 			this.Goal               = goal;
+			this._isGoalEvent       = false;	// Loading is no GoalMarked event: it would unmark the tasks of the goal's earlier view models.
 			this.IsGoalComplete     = goal.Status == Status.Complete ? true :false;
+			this._isGoalEvent       = true;
 
 			// Subscribe to events
 			eventAggregator.GetEvent<InsertTaskEvent>().Subscribe(this.OnInsertTaskEvent);

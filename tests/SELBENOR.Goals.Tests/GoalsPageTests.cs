@@ -68,6 +68,7 @@ namespace SELBENOR.Goals.Tests
             _page.Goals[1].GoalName = "Last";
             _page.Goals[0].InsertGoal();
             _page.Goals[1].GoalName = "Middle";
+            _page.Goals[0].Tasks[0].TaskComplete = true;
             _goals.UpdateTitle("My year");
             string published = null;
             _events.GetEvent<LoadGoalsTitleEvent>().Subscribe(arg => published = arg.Title);
@@ -76,6 +77,7 @@ namespace SELBENOR.Goals.Tests
 
             Assert.Equal("My year", published);
             Assert.Equal(new[] { "First", "Middle", "Last" }, PageGoals());
+            Assert.True(_page.Goals[0].Tasks[0].TaskComplete);
         }
 
         [Fact]
