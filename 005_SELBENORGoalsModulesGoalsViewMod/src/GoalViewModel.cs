@@ -326,6 +326,8 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 				this.Goal.Status = value ? Status.Complete : Status.Created;
 				this.OnPropertyChanged(() => this.IsGoalComplete);
 
+				_goalService.Update(this.Goal);
+
 				// Only publish GoalMarked event when not caused by a TaskMarked event.
 				if (this._isGoalEvent)
 				{

@@ -2,6 +2,7 @@
 // Only the members that this program calls are here.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Microsoft.Practices.Prism.PubSubEvents
 {
@@ -52,34 +53,83 @@ namespace Microsoft.Practices.Prism.PubSubEvents
     /// </summary>
     public class PubSubEvent<TPayload> : EventBase
     {
-        private readonly List<Action<TPayload>> _subscribers = new List<Action<TPayload>>();
+        private readonly List<Subscription> _subscribers = new List<Subscription>();
 
         /// <summary>
-        /// Adds a subscriber, called on the publishing thread.
+        /// Adds a subscriber, called on the publishing thread. Its target is held by a weak
+        /// reference, so a subscriber that nothing else holds stops receiving the event.
         /// </summary>
         public void Subscribe(Action<TPayload> action)
         {
             lock (_subscribers)
             {
-                _subscribers.Add(action);
+                _subscribers.Add(new Subscription(action));
             }
         }
 
         /// <summary>
-        /// Calls each subscriber in the order they subscribed. A snapshot is taken first, as
-        /// handlers may subscribe while the event is published.
+        /// Calls each live subscriber in the order they subscribed, and drops those whose target
+        /// is gone. A snapshot is taken first, as handlers may subscribe while the event is published.
         /// </summary>
         public void Publish(TPayload payload)
         {
-            Action<TPayload>[] snapshot;
+            List<Action<TPayload>> snapshot = new List<Action<TPayload>>();
             lock (_subscribers)
             {
-                snapshot = _subscribers.ToArray();
+                for (int i = _subscribers.Count - 1; i >= 0; i--)
+                {
+                    Action<TPayload> action = _subscribers[i].GetAction();
+                    if (action == null)
+                    {
+                        _subscribers.RemoveAt(i);
+                    }
+                    else
+                    {
+                        snapshot.Insert(0, action);
+                    }
+                }
             }
 
             foreach (Action<TPayload> subscriber in snapshot)
             {
                 subscriber(payload);
+            }
+        }
+
+        /// <summary>
+        /// A subscriber's method with its target held weakly; a static method is held as it is.
+        /// </summary>
+        private class Subscription
+        {
+            private readonly Action<TPayload> _staticAction;
+            private readonly WeakReference _target;
+            private readonly MethodInfo _method;
+
+            public Subscription(Action<TPayload> action)
+            {
+                if (action.Target == null)
+                {
+                    _staticAction = action;
+                }
+                else
+                {
+                    _target = new WeakReference(action.Target);
+                    _method = action.Method;
+                }
+            }
+
+            /// <summary>
+            /// Gets the subscriber's action, or null when its target has been collected.
+            /// </summary>
+            public Action<TPayload> GetAction()
+            {
+                if (_staticAction != null)
+                {
+                    return _staticAction;
+                }
+
+                object target = _target.Target;
+                return target == null ? null : (Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), target, _method);
             }
         }
     }

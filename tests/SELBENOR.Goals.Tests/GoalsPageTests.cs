@@ -42,6 +42,12 @@ namespace SELBENOR.Goals.Tests
             return _tasks.GetAll(goal.Goal.ID).Select(t => t.Name + "@" + t.Position).ToArray();
         }
 
+        private GoalViewModel ReloadedGoal()
+        {
+            _page.TestButtonCommand.Execute(null);
+            return _page.Goals[0];
+        }
+
         private GoalViewModel GoalWithTasks(params string[] names)
         {
             GoalViewModel goal = _page.Goals[0];
@@ -128,10 +134,13 @@ namespace SELBENOR.Goals.Tests
 
             goal.IsGoalComplete = true;
             Assert.All(_tasks.GetAll(goal.Goal.ID), t => Assert.Equal(Status.Complete, t.Status));
+            Assert.True(ReloadedGoal().IsGoalComplete);
 
+            goal = _page.Goals[0];
             goal.IsGoalComplete = false;
             Assert.All(goal.Tasks, t => Assert.False(t.TaskComplete));
             Assert.All(_tasks.GetAll(goal.Goal.ID), t => Assert.Equal(Status.Created, t.Status));
+            Assert.False(ReloadedGoal().IsGoalComplete);
         }
 
         [Fact]
@@ -180,9 +189,12 @@ namespace SELBENOR.Goals.Tests
             Assert.False(goal.IsGoalComplete);
             goal.Tasks[1].TaskComplete = true;
             Assert.True(goal.IsGoalComplete);
+            goal = ReloadedGoal();
+            Assert.True(goal.IsGoalComplete);
 
             goal.Tasks[0].TaskComplete = false;
             Assert.False(goal.IsGoalComplete);
+            Assert.False(ReloadedGoal().IsGoalComplete);
         }
 
         [Fact]
