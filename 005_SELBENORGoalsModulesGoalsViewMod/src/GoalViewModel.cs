@@ -47,10 +47,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 			_goalService      = goalService;
 			_taskService      = taskService;
 
-			this.Goal               = goal;
-			this._isGoalEvent       = false;	// Loading is no GoalMarked event: it would unmark the tasks of the goal's earlier view models.
-			this.IsGoalComplete     = goal.Status == Status.Complete ? true :false;
-			this._isGoalEvent       = true;
+			this.Goal               = goal;	// IsGoalComplete reads the loaded status; setting it here would save the goal and publish GoalMarked.
 
 			// Subscribe to events
 			eventAggregator.GetEvent<InsertTaskEvent>().Subscribe(this.OnInsertTaskEvent);
