@@ -255,15 +255,15 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 					}
 				}
 
-				if (this.Tasks.All(t => t.Task.Status == Status.Complete))
-				{
-					this.IsGoalComplete = true;
-				}
-
 				// Make sure to have at least one Task
 				if (this.Tasks.Count == 0)
 				{
 					this.InsertFirstEmptyTask(this.Goal.ID);
+				}
+
+				if (this.Tasks.All(t => t.Task.Status == Status.Complete))
+				{
+					this.IsGoalComplete = true;
 				}
 			}
 		}

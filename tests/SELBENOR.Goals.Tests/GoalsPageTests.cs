@@ -194,7 +194,12 @@ namespace SELBENOR.Goals.Tests
 
             goal.Tasks[0].TaskComplete = false;
             Assert.False(goal.IsGoalComplete);
-            Assert.False(ReloadedGoal().IsGoalComplete);
+            goal = ReloadedGoal();
+            Assert.False(goal.IsGoalComplete);
+
+            goal.Tasks[0].DeleteTask();
+            Assert.True(goal.IsGoalComplete);
+            Assert.True(ReloadedGoal().IsGoalComplete);
         }
 
         [Fact]
@@ -219,6 +224,8 @@ namespace SELBENOR.Goals.Tests
 
             Assert.NotEqual(only, goal.Tasks.Single().Task.ID);
             Assert.Equal(new[] { "@1" }, SavedTasks(goal));
+            Assert.False(goal.IsGoalComplete);
+            Assert.False(ReloadedGoal().IsGoalComplete);
         }
     }
 }
