@@ -257,7 +257,10 @@ namespace SELBENOR.Goals.Services
 
                 if (byIndex > -1 && array.Length > (byIndex + 1))
                 {
-                    DateTime.TryParse(array[byIndex + 1].Replace(",", string.Empty), out result);
+                    if (!DateTime.TryParse(array[byIndex + 1].Replace(",", string.Empty), out result))
+                    {
+                        result = yesterday;
+                    }
                 }
             }
 
