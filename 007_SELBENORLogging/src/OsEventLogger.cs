@@ -10,13 +10,18 @@ namespace SELBENOR.Logging
 
         public static void LogExceptionEvent(Exception ex)
         {
-            ConfigureEventLog().WriteEntry(ex.Message, EventLogEntryType.Error);
+            using (var eventLog = ConfigureEventLog())
+            {
+                eventLog.WriteEntry(ex.Message, EventLogEntryType.Error);
+            }
         }
 
         public static void LogEvent(string message, EventLogEntryType logType)
         {
-            var eventLog = ConfigureEventLog();
-            eventLog.WriteEntry(message, logType);
+            using (var eventLog = ConfigureEventLog())
+            {
+                eventLog.WriteEntry(message, logType);
+            }
         }
 
         private static EventLog ConfigureEventLog()
