@@ -135,9 +135,9 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 		public void DeleteGoal()
 		{
-			foreach (TaskViewModel task in this.Tasks)
+			foreach (TaskModel task in _taskService.GetAll(this.Goal.ID))
 			{
-				_taskService.Delete(task.Task.ID);
+				_taskService.Delete(task.ID);
 			}
 
 			this.Tasks.Clear();
