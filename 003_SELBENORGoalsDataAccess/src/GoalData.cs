@@ -49,6 +49,7 @@ namespace SELBENOR.Goals.DataAccess
             catch (Exception ex)
             {
                 //just continue by setting result to null
+                StatusMessage = ex.Message;
             }
 
             return goalList;

@@ -22,7 +22,7 @@ namespace SELBENOR.Goals.DataAccess
                 if (baseFolder.StartsWith("."))
                 {
                     string executingAssemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                    baseFolder = baseFolder.Replace(".", executingAssemblyFolder);
+                    baseFolder = Path.GetFullPath(Path.Combine(executingAssemblyFolder, baseFolder));
                 }
                 else
                 if (baseFolder.StartsWith("{MyDocuments}"))

@@ -246,7 +246,7 @@ namespace SELBENOR.Goals.DataAccess
 
         public static bool Update(TaskModel taskInfo)
         {
-            bool result = true;
+            bool result = false;
             TaskList taskList = LoadTasks();
             if (taskList != null)
             {
