@@ -150,13 +150,12 @@ namespace SELBENOR.Goals.DataAccess
                             }
                         }
 
-                        GoalModel newGoalModel = newGoal;
-                        newGoalModel.Position = position + 1;
-                        result = Update(newGoalModel);
+                        newGoal.Position = position + 1;
+                        result = Update(newGoal);
 
                         if (result) //position updated
                         {
-                            StatusMessage = string.Format("Goal '{0}' was inserted", newGoalModel.Name);
+                            StatusMessage = string.Format("Goal '{0}' was inserted", newGoal.Name);
                         }
                     }
                 }

@@ -52,10 +52,10 @@ namespace SELBENOR.Goals.DataAccess
         }
         public static string GetGoalDataFileName()
         {
-            string DataSourcePath = CreateDataFolder();
-            if (!string.IsNullOrEmpty(DataSourcePath))
+            string dataSourcePath = CreateDataFolder();
+            if (!string.IsNullOrEmpty(dataSourcePath))
             {
-                return $"{DataSourcePath}{Path.DirectorySeparatorChar}{GoalsDataFileName}";
+                return $"{dataSourcePath}{Path.DirectorySeparatorChar}{GoalsDataFileName}";
             }
 
             return string.Empty;
@@ -74,10 +74,10 @@ namespace SELBENOR.Goals.DataAccess
 
         public static string GetTaskDataFileName()
         {
-            string DataSourcePath = CreateDataFolder();
-            if (!string.IsNullOrEmpty(DataSourcePath))
+            string dataSourcePath = CreateDataFolder();
+            if (!string.IsNullOrEmpty(dataSourcePath))
             {
-                return $"{DataSourcePath}{Path.DirectorySeparatorChar}{TasksDataFileName}";
+                return $"{dataSourcePath}{Path.DirectorySeparatorChar}{TasksDataFileName}";
             }
 
             return string.Empty;
@@ -87,9 +87,9 @@ namespace SELBENOR.Goals.DataAccess
         public static bool IsTaskDataFileEmpty()
         {
             bool fileEmpty = true;
-            using (FileStream goalFile = File.Open(GetTaskDataFileName(), FileMode.OpenOrCreate))
+            using (FileStream taskFile = File.Open(GetTaskDataFileName(), FileMode.OpenOrCreate))
             {
-                fileEmpty = (goalFile.Length == 0);
+                fileEmpty = (taskFile.Length == 0);
             }
 
             return fileEmpty;

@@ -32,10 +32,10 @@ namespace SELBENOR.Goals.DataAccess
                     {
                         using (FileStream taskFile = File.Open(GoalsDB.GetTaskDataFileName(), FileMode.Open))
                         {
-                            XmlSerializer goals = new XmlSerializer(typeof(TaskList));
+                            XmlSerializer tasks = new XmlSerializer(typeof(TaskList));
                             using (XmlReader reader = XmlReader.Create(taskFile))
                             {
-                                taskList = goals.Deserialize(reader) as TaskList;
+                                taskList = tasks.Deserialize(reader) as TaskList;
                             }
                         }
                     }
@@ -127,13 +127,13 @@ namespace SELBENOR.Goals.DataAccess
                 {
                     using (FileStream taskFile = File.Open(GoalsDB.GetTaskDataFileName(), FileMode.Create))
                     {
-                        XmlSerializer goals = new XmlSerializer(typeof(TaskList));
+                        XmlSerializer tasks = new XmlSerializer(typeof(TaskList));
                         using (XmlWriter writer = XmlWriter.Create(taskFile, new XmlWriterSettings()
                         {
                             Indent = true
                         }))
                         {
-                            goals.Serialize(writer, taskList);
+                            tasks.Serialize(writer, taskList);
                         }
                     }
                 }
@@ -202,13 +202,12 @@ namespace SELBENOR.Goals.DataAccess
                     }
                 }
 
-                TaskModel newTaskModel = newTask;
-                newTaskModel.Position = position + 1;
-                result = Update(newTaskModel);
+                newTask.Position = position + 1;
+                result = Update(newTask);
 
                 if (result) //position updated
                 {
-                    StatusMessage = string.Format("Task '{0}' was inserted", newTaskModel.Name);
+                    StatusMessage = string.Format("Task '{0}' was inserted", newTask.Name);
                 }
             }
 
