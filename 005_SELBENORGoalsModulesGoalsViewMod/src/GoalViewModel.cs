@@ -317,7 +317,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 		public bool IsGoalComplete
 		{
-			get { return this.Goal.Status == Status.Complete ? true : false; }
+			get { return this.Goal.Status == Status.Complete; }
 			set
 			{
 				this.Goal.Status = value ? Status.Complete : Status.Created;

@@ -139,7 +139,7 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 					GoalViewModel  goalVM  = new GoalViewModel(_eventAggregator, _logger, _goalService, _taskService, goal);
 					this.Goals.Add(goalVM);
 
-					goalVM.IsTaskListExpanded = goal.ViewState == ViewState.Expanded ? true : false;
+					goalVM.IsTaskListExpanded = goal.ViewState == ViewState.Expanded;
 				}
 			}
 		}
@@ -181,11 +181,11 @@ namespace SELBENOR.Goals.Modules.Goals.ViewModels
 
 			// Find all goals with position greater than
 			// and decrease the position
-			foreach (GoalViewModel edVM in this.Goals)
+			foreach (GoalViewModel goalVM in this.Goals)
 			{
-				if (edVM.Goal.Position > arg.Goal.Position)
+				if (goalVM.Goal.Position > arg.Goal.Position)
 				{
-					edVM.Goal.Position--;
+					goalVM.Goal.Position--;
 				}
 			}
 
