@@ -138,29 +138,28 @@ namespace SELBENOR.Goals.Services
 
         private TaskModel GetTaskFrequency(TaskModel task)
         {
-            var t = task;
             if (IsTaskFrequency(task, TaskFrequency.Daily))
             {
-                t.Frequency = TaskFrequency.Daily;
+                task.Frequency = TaskFrequency.Daily;
             }
             else if (IsTaskFrequency(task, TaskFrequency.Monthly))
             {
-                t.Frequency = TaskFrequency.Monthly;
+                task.Frequency = TaskFrequency.Monthly;
             }
             else if (IsTaskFrequency(task, TaskFrequency.Weekly))
             {
-                t.Frequency = TaskFrequency.Weekly;
+                task.Frequency = TaskFrequency.Weekly;
             }
             else if (IsTaskFrequency(task, TaskFrequency.Yearly))
             {
-                t.Frequency = TaskFrequency.Yearly;
+                task.Frequency = TaskFrequency.Yearly;
             }
             else
             {
-                t.Frequency = TaskFrequency.None;
+                task.Frequency = TaskFrequency.None;
             }
 
-            return t;
+            return task;
         }
 
         private TaskModel GetTaskDeadline(TaskModel task)
@@ -228,8 +227,8 @@ namespace SELBENOR.Goals.Services
 
         private DateTime TaskDeadline(TaskModel task)
         {
-            var yesterday = DateTime.Now + TimeSpan.FromDays(-2);
-            var result = yesterday;
+            var twoDaysAgo = DateTime.Now + TimeSpan.FromDays(-2);
+            var result = twoDaysAgo;
             if (!string.IsNullOrEmpty(task.Name))
             {
                 // date are often formatted as follows:
@@ -259,7 +258,7 @@ namespace SELBENOR.Goals.Services
                 {
                     if (!DateTime.TryParse(array[byIndex + 1].Replace(",", string.Empty), out result))
                     {
-                        result = yesterday;
+                        result = twoDaysAgo;
                     }
                 }
             }
@@ -286,24 +285,24 @@ namespace SELBENOR.Goals.Services
                 string[] array = task.Name.Split(' ');
 
 
-                int onEndIndex = -1;
+                int onIndex = -1;
 
                 for (int i = 0; i < array.Length; i++)
                 {
                     if (array[i].ToLower() == "on")
                     {
-                        onEndIndex = i;
+                        onIndex = i;
                         break;
                     }
                 }
 
-                if (onEndIndex > -1 && array.Length > (onEndIndex + 1))
+                if (onIndex > -1 && array.Length > (onIndex + 1))
                 {
-                    int j = onEndIndex + 1;
+                    int j = onIndex + 1;
                     DateTime d;
-                    if (!DateTime.TryParse(array[onEndIndex + 1], out d))
+                    if (!DateTime.TryParse(array[onIndex + 1], out d))
                     {
-                        j = onEndIndex + 2;
+                        j = onIndex + 2;
                     }
 
                     bool isParsed = false;
